@@ -1,9 +1,4 @@
-using NortaFen.SearchEngine.Database;
-using NortaFen.SearchEngine.Business;
-using NortaFen.SearchEngine.Logger;
-using NortaFen.SearchEngine.Data;
 using NortaFen.SearchEngine.Schema;
-using NortaFen.SearchEngine.CustomListSearching;
 
 namespace NortaFen.SearchEngine.Search
 {

@@ -186,7 +186,7 @@ namespace NortaFen.SearchEngine.Search
             }
         }
 
-        private Hits GetHits(Searcher searcher, Query query, Filter filter, Sort sort)
+        private Hits GetHits(Lucene.Net.Search.Searcher searcher, Query query, Filter filter, Sort sort)
         {
             if (filter != null)
             {
