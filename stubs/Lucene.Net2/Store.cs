@@ -5,7 +5,7 @@ using System.Configuration;
 using System.IO;
 using Directory48 = L48::Lucene.Net.Store.Directory;
 using FSDirectory48 = L48::Lucene.Net.Store.FSDirectory;
-using SimpleFSLockFactory48 = L48::Lucene.Net.Store.SimpleFSLockFactory;
+using NativeFSLockFactory48 = L48::Lucene.Net.Store.NativeFSLockFactory;
 
 namespace Lucene.Net.Store
 {
@@ -30,7 +30,7 @@ namespace Lucene.Net.Store
 
         private FSDirectory(string path)
         {
-            inner = FSDirectory48.Open(new DirectoryInfo(path), new SimpleFSLockFactory48(new DirectoryInfo(LOCK_DIR)));
+            inner = FSDirectory48.Open(new DirectoryInfo(path), new NativeFSLockFactory48(new DirectoryInfo(LOCK_DIR)));
         }
 
         internal override Directory48 Inner

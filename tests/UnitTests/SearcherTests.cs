@@ -9,6 +9,7 @@ using NortaFen.SearchEngine.Analysis;
 using NortaFen.SearchEngine.Index;
 using NortaFen.SearchEngine.Schema;
 using NortaFen.SearchEngine.Search;
+using NortaFen.WordSegment;
 using Xunit;
 
 namespace UnitTests
@@ -81,6 +82,12 @@ namespace UnitTests
             Assert.Equal(3, result.Count);
             Assert.Equal(new[] { "news", "tech", "tech" }, Column(result, "Category").OrderBy(c => c));
             Assert.Contains("搜索引擎", result.QuerySyntax);
+        }
+
+        [Fact]
+        public void SegmentTakesLongestWordsLatinRunsAndSingleCharacters()
+        {
+            Assert.Equal(new[] { "搜索引擎", "Lucene", " ", "48", "的", "书", "。" }, new WordSegmentV1().Segment("搜索引擎Lucene 48的书。"));
         }
 
         [Fact]
