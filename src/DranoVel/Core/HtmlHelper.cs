@@ -118,7 +118,7 @@ namespace DranoVel.Core
             string   s = strOutput.Replace(strHtml, "").Replace("<", "").Replace(">", "").Replace("&lt;", "").Replace("&gt;", "").Replace("&nbsp;", "");
             // Removes every whitespace character, including ordinary spaces, so the text comes out
             // joined with no gaps.
-            s = Regex.Replace(s, @"|(?<control>[\r\n\s])", "", options);
+            s = Regex.Replace(s, @"(?<control>[\r\n\s])", "", options);
             //Replace   all   runs   of   multiple   spaces   with   a   single   space
             //用一个空格符替换连续多个空格  
             s = Regex.Replace(s, @"[ ]+", " ", options).Trim();

@@ -51,7 +51,7 @@ namespace DranoVel.Core
             {
                 // Subfolders keep their names under the target folder, so the whole tree is
                 // rebuilt.
-                CopyDirectory(di.FullName, destDi.FullName + @"\" + di.Name);
+                CopyDirectory(di.FullName, Path.Combine(destDi.FullName, di.Name));
             }
         }
 
@@ -76,7 +76,7 @@ namespace DranoVel.Core
                 dir.Create();
             }
 
-            File.Copy(srcFile, dir.FullName + @"\" + fileName,true);
+            File.Copy(srcFile, Path.Combine(dir.FullName, fileName),true);
         }
 
 

@@ -53,13 +53,14 @@ namespace DranoVel.Core
                 // All rows are added in one call, and the site is only marked as indexed when at
                 // least one row was written.
                 idxer.Add(docEntryTable);
-                idxer.Close();
                 site.LastIndexDate = DateTime.Now;
                 site.IsBuildIndex = true;
 
                 // Saving the site also saves the new LastIndexDate and IsBuildIndex values.
                 SiteFactory.Update(site);
             }
+            // Closed whether or not rows were added, so that the index's write lock is released.
+            idxer.Close();
 
             // Returns the number of articles passed in; an empty list gives 0 and leaves the site
             // unchanged.
