@@ -195,6 +195,61 @@ namespace UnitTests
         }
 
         [Fact]
+        public void SearchInResultKeepsOnlyTheHitsOfEveryQuery()
+        {
+            IndexNews();
+            Searcher searcher = new Searcher("news");
+            Assert.Equal(3, searcher.Search("搜索引擎").Count);
+
+            SearchResult result = searcher.SearchInResult("新闻");
+
+            Assert.Equal(new[] { "news" }, Column(result, "Category"));
+            Assert.Equal(new[] { "新闻" }, result.Keywords);
+        }
+
+        [Fact]
+        public void AndSearchDropsHitsHoldingOnlyOneKeyword()
+        {
+            IndexNews();
+            SearchParameter parameter = new SearchParameter { QueryString = "北京上海", DefaultOperatorAnd = false };
+            Assert.Equal(2, new Searcher("news").Search(parameter).Count);
+
+            parameter.DefaultOperatorAnd = true;
+            Index("news2", new object[] { "北京到上海", "高铁", "life", 5, new DateTime(2024, 6, 1) });
+
+            Assert.Equal(new[] { "北京到上海" }, Column(new Searcher("news").Search(parameter), "Title").Select(t => t.Replace("<b>", "").Replace("</b>", "")));
+        }
+
+        [Fact]
+        public void KeywordsAreTheQuerysWordsLessStopwords()
+        {
+            IndexNews();
+
+            Assert.Equal(new[] { "北京", "天气" }, new Searcher("news").Search("北京的天气").Keywords);
+            Assert.Equal(new[] { "A" }, new Searcher("news").Search("A").Keywords);
+        }
+
+        [Fact]
+        public void IndexesKeepTheirLocksInTheFolderSetAsLuceneLockDir()
+        {
+            string locks = Directory.CreateDirectory(Path.Combine(folder, "locks")).FullName;
+            string before = Schemaer.LuceneLockDir;
+            try
+            {
+                Schemaer.LuceneLockDir = locks;
+                Indexer indexer = new Indexer("news", "news1");
+
+                Assert.Equal(locks, Schemaer.LuceneLockDir);
+                Assert.Single(Directory.GetFiles(locks, "*write.lock"));
+                indexer.Close();
+            }
+            finally
+            {
+                Schemaer.LuceneLockDir = before;
+            }
+        }
+
+        [Fact]
         public void SortingOnAFieldTheSchemaLacksThrows()
         {
             IndexNews();

@@ -59,18 +59,16 @@ namespace NortaFen.SearchEngine.Schema
         {
             get
             {
-                // The appSettings key wins when it is set. Otherwise Lucene's own lock directory
-                // is used.
-                if (!String.IsNullOrEmpty(System.Configuration.ConfigurationManager.AppSettings["Lucene.Net.lockDir"]))
-                    return System.Configuration.ConfigurationManager.AppSettings["Lucene.Net.lockDir"];
+                // Lucene's lock directory starts as the "Lucene.Net.lockDir" appSettings key when
+                // it is set, else the temp folder, and then holds what was set here.
                 return FSDirectory.LOCK_DIR;
             }
             set
             {
-                // Add appends to the in-memory settings. An empty value is ignored, so the current
-                // setting stays.
+                // The indexes opened from now on keep their lock files there. An empty value is
+                // ignored, so the current setting stays.
                 if (!String.IsNullOrEmpty(value))
-                    System.Configuration.ConfigurationManager.AppSettings.Add("Lucene.Net.lockDir", value);
+                    FSDirectory.LOCK_DIR = value;
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace NortaFen.SearchEngine.Search
 {
@@ -193,23 +194,122 @@ namespace NortaFen.SearchEngine.Search
         /// <summary>
         /// 从字符串解码出检索参数
         /// </summary>
-        /// <param name="s"></param>
+        /// <param name="s">EncodeToString给出的字符串</param>
         /// <returns></returns>
         public static SearchParameter DecodeFromString(string s)
-        {                     
-            // Every call throws, so no string form of a parameter can be decoded.
-            throw new Exception("DecodeFromString未完成");
-        }        
+        {
+            SearchParameter parameter = new SearchParameter();
+            List<string> searchFields = new List<string>();
+            try
+            {
+                foreach (string pair in s.Split('&'))
+                {
+                    string[] parts = pair.Split('=');
+                    if (parts.Length != 2)
+                    {
+                        throw new FormatException(pair);
+                    }
+                    string name = Uri.UnescapeDataString(parts[0]);
+                    string value = Uri.UnescapeDataString(parts[1]);
+                    switch (name)
+                    {
+                        case "q": parameter.QueryString = value; break;
+                        case "ex": parameter.ExQueryStrings.Add(value); break;
+                        case "page": parameter.PageIndex = int.Parse(value, CultureInfo.InvariantCulture); break;
+                        case "size": parameter.PageSize = int.Parse(value, CultureInfo.InvariantCulture); break;
+                        case "sort": parameter.Sort = new ResultSort(value, false); break;
+                        case "desc": parameter.Sort.Desc = bool.Parse(value); break;
+                        case "filter": parameter.Filter = new ResultFilter(value, null, null); break;
+                        case "lower": parameter.Filter.Lower = value; break;
+                        case "upper": parameter.Filter.Upper = value; break;
+                        case "sf": searchFields.Add(value); break;
+                        case "slop": parameter.QuerySlop = int.Parse(value, CultureInfo.InvariantCulture); break;
+                        case "titleboost": parameter.TitleAddBoost = int.Parse(value, CultureInfo.InvariantCulture); break;
+                        case "synonym": parameter.SynonymQueryString = value; break;
+                        case "and": parameter.DefaultOperatorAnd = bool.Parse(value); break;
+                        case "ignore": parameter.IgnoreSyntaxChars = bool.Parse(value); break;
+                        case "fuzzy": parameter.IsFuzzy = bool.Parse(value); break;
+                        default:
+                            // A field filter is named "ff:" and its field.
+                            if (!name.StartsWith("ff:"))
+                            {
+                                throw new FormatException(name);
+                            }
+                            if (parameter.FieldFilter == null)
+                            {
+                                parameter.FieldFilter = new Dictionary<string, string>();
+                            }
+                            parameter.FieldFilter.Add(name.Substring(3), value);
+                            break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new SearchParameterException(String.Format("不是检索参数的字符串: {0}", ex.Message));
+            }
+            if (searchFields.Count > 0)
+            {
+                parameter.SearchFields = searchFields.ToArray();
+            }
+            return parameter;
+        }
 
         /// <summary>
-        /// 将检索参数对象序列化为字符串
+        /// 将检索参数对象序列化为字符串：name=value对以&amp;相连，名与值都经URL转义；空值不写入，
+        /// 过滤上下界以文本写入
         /// </summary>
         /// <param name="parameter">检索参数</param>
         /// <returns></returns>
         public static string EncodeToString(SearchParameter parameter)
-        {                       
-            // Every call throws, with the same message that DecodeFromString uses.
-            throw new Exception("DecodeFromString未完成");
+        {
+            List<string> pairs = new List<string>();
+            Action<string, object> add = (name, value) =>
+            {
+                if (value != null)
+                {
+                    pairs.Add(Uri.EscapeDataString(name) + "=" + Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture)));
+                }
+            };
+            add("q", parameter.QueryString);
+            foreach (string ex in parameter.ExQueryStrings.ToArray())
+            {
+                add("ex", ex);
+            }
+            add("page", parameter.PageIndex);
+            add("size", parameter.PageSize);
+            if (parameter.Sort != null)
+            {
+                add("sort", parameter.Sort.Field ?? String.Empty);
+                add("desc", parameter.Sort.Desc);
+            }
+            if (parameter.Filter != null)
+            {
+                add("filter", parameter.Filter.Field ?? String.Empty);
+                add("lower", parameter.Filter.Lower);
+                add("upper", parameter.Filter.Upper);
+            }
+            if (parameter.FieldFilter != null)
+            {
+                foreach (KeyValuePair<string, string> item in parameter.FieldFilter)
+                {
+                    add("ff:" + item.Key, item.Value);
+                }
+            }
+            if (parameter.SearchFields != null)
+            {
+                foreach (string field in parameter.SearchFields)
+                {
+                    add("sf", field);
+                }
+            }
+            add("slop", parameter.QuerySlop);
+            add("titleboost", parameter.TitleAddBoost);
+            add("synonym", parameter.SynonymQueryString);
+            add("and", parameter.DefaultOperatorAnd);
+            add("ignore", parameter.IgnoreSyntaxChars);
+            add("fuzzy", parameter.IsFuzzy);
+            return String.Join("&", pairs.ToArray());
         }
 
         /// <summary>
@@ -218,9 +318,7 @@ namespace NortaFen.SearchEngine.Search
         /// <returns></returns>
         public override string ToString()
         {
-            // ToString always throws, so any code that formats this object, such as string
-            // concatenation, fails.
-            throw new Exception("ToString未完成");
+            return String.Format("QueryString={0}; ExQueryStrings={1}", queryString, String.Join(", ", exQueryStrings.ToArray()));
         }
 
         /// <summary>

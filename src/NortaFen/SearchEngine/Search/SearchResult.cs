@@ -36,6 +36,7 @@ namespace NortaFen.SearchEngine.Search
             this.rPageCount = Count / parameter.PageSize + (Count % parameter.PageSize > 0 ? 1 : 0);
             this.rPageIndex = parameter.PageIndex;
             this.rQuerySyntax = query.ToString();
+            this.rKeywords = SearcherBase.GetKeywords(parameter.QueryString);
 
             DataTable table = CreateTable(entry);
             // PageIndex is 1-based. Page 3 with size 10 starts at offset 20. A PageIndex of 0 or

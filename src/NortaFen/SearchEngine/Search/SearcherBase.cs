@@ -58,7 +58,8 @@ namespace NortaFen.SearchEngine.Search
         public SearchResult SearchInResult(string queryString)
         {
             // This reuses the stored parameter object, so the previous sort, filter, page, fields
-            // and query list carry over. The new query is added to ExQueryStrings.
+            // and query list carry over. The new query is added to ExQueryStrings, so that GetQuery
+            // requires it and each earlier one.
             SearchParameter para = this.SearchParameter;
             if (para == null)
             {
@@ -206,41 +207,21 @@ namespace NortaFen.SearchEngine.Search
             }
 
             BooleanQuery logicQuery = new BooleanQuery();
-            PhraseQuery phQuery;
-            // Queries shorter than two characters are neither segmented nor lower-cased. For
-            // example, "A" becomes the term "A" in every field. QueryString must be non-null.
-            if (this.SearchParameter.QueryString.Length < 2)
+            // A search in result holds the earlier query strings and the new one in
+            // ExQueryStrings, and then each of them is required. A single query string adds its
+            // keyword clauses as they are.
+            if (this.SearchParameter.ExQueryStrings.Count > 1)
             {
-                foreach (string field in searchFields)
+                foreach (string queryString in this.SearchParameter.ExQueryStrings.ToArray())
                 {
-                    phQuery = new PhraseQuery();
-                    // A PhraseQuery with one term behaves as a term match, so the slop has no
-                    // effect.
-                    phQuery.SetSlop(1);
-                    phQuery.Add(new Term(field, this.SearchParameter.QueryString));
-                    logicQuery.Add(phQuery, BooleanClause.Occur.SHOULD);
+                    BooleanQuery exQuery = new BooleanQuery();
+                    AddKeywordQuery(exQuery, queryString, searchFields);
+                    logicQuery.Add(exQuery, BooleanClause.Occur.MUST);
                 }
             }
             else
             {
-                WordSegmentV1 ws = new WordSegmentV1();
-                // Longer queries are lower-cased and segmented, and stop words and separators are
-                // dropped. If every word is dropped and there is no field filter, the query has no
-                // clauses and matches nothing.
-                string[] keywords = ws.Segment(this.SearchParameter.QueryString.ToLower()).ToArray();
-                foreach (var word in keywords)
-                {
-                    if (!CommonUtils.IsStopword(word))
-                    {
-                        foreach (string field in searchFields)
-                        {
-                            phQuery = new PhraseQuery();
-                            phQuery.SetSlop(this.SearchParameter.QuerySlop);
-                            phQuery.Add(new Term(field, word));
-                            logicQuery.Add(phQuery, BooleanClause.Occur.SHOULD);
-                        }
-                    }
-                }
+                AddKeywordQuery(logicQuery, this.SearchParameter.QueryString, searchFields);
             }
 
             // Each field filter is required. A comma list inside one filter means any of those
@@ -268,6 +249,56 @@ namespace NortaFen.SearchEngine.Search
                 }
             }
             return logicQuery;
+        }
+
+        /// <summary>
+        /// Adds a clause for each keyword in each search field. Any one keyword matches, or with
+        /// DefaultOperatorAnd every keyword must match, each in any of the search fields.
+        /// </summary>
+        private void AddKeywordQuery(BooleanQuery logicQuery, string queryString, string[] searchFields)
+        {
+            // A PhraseQuery with one term behaves as a term match, so the slop has no effect.
+            int slop = queryString.Length < 2 ? 1 : this.SearchParameter.QuerySlop;
+            foreach (string word in GetKeywords(queryString))
+            {
+                BooleanQuery wordQuery = this.SearchParameter.DefaultOperatorAnd ? new BooleanQuery() : logicQuery;
+                foreach (string field in searchFields)
+                {
+                    PhraseQuery phQuery = new PhraseQuery();
+                    phQuery.SetSlop(slop);
+                    phQuery.Add(new Term(field, word));
+                    wordQuery.Add(phQuery, BooleanClause.Occur.SHOULD);
+                }
+                if (wordQuery != logicQuery)
+                {
+                    logicQuery.Add(wordQuery, BooleanClause.Occur.MUST);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The keywords a query string is searched by.
+        /// </summary>
+        internal static string[] GetKeywords(string queryString)
+        {
+            // Queries shorter than two characters are neither segmented nor lower-cased. For
+            // example, "A" becomes the term "A" in every field. QueryString must be non-null.
+            if (queryString.Length < 2)
+            {
+                return new string[] { queryString };
+            }
+            // Longer queries are lower-cased and segmented, and stop words and separators are
+            // dropped. If every word is dropped and there is no field filter, the query has no
+            // clauses and matches nothing.
+            List<string> keywords = new List<string>();
+            foreach (var word in new WordSegmentV1().Segment(queryString.ToLower()))
+            {
+                if (!CommonUtils.IsStopword(word))
+                {
+                    keywords.Add(word);
+                }
+            }
+            return keywords.ToArray();
         }
 
         private Sort GetSort()
