@@ -3,7 +3,6 @@
 extern alias L48;
 using System;
 using System.IO;
-using Lucene.Net.Analysis;
 using Analyzer48 = L48::Lucene.Net.Analysis.Analyzer;
 using ICharTermAttribute48 = L48::Lucene.Net.Analysis.TokenAttributes.ICharTermAttribute;
 using IOffsetAttribute48 = L48::Lucene.Net.Analysis.TokenAttributes.IOffsetAttribute;
