@@ -159,11 +159,11 @@ namespace UnitTests
         {
             Schemaer.IndexWordSegmentMode = "single";
             Schemaer.Analyzer = new StandardAnalyzer();
-            Index("news1", new object[] { "Lucene Search", "lucene in action", "tech", 1, new DateTime(2024, 1, 1) });
+            Index("news1", new object[] { "北京烤鸭 Lucene", "lucene in action", "tech", 1, new DateTime(2024, 1, 1) });
 
-            SearchResult result = new Searcher("news").Search("Lucene");
+            SearchResult result = new Searcher("news").Search("北京");
 
-            Assert.Equal("<b>Lucene</b>search", ((DataTable)result.DataSource).Rows[0]["Title"]);
+            Assert.Equal("<b>北京</b>烤鸭lucene", ((DataTable)result.DataSource).Rows[0]["Title"]);
         }
 
         [Fact]

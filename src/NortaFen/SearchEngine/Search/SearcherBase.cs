@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using Lucene.Net.Analysis;
 using Lucene.Net.Search;
 using Lucene.Net.Index;
 using Lucene.Net.Store;
@@ -266,7 +267,21 @@ namespace NortaFen.SearchEngine.Search
                 {
                     PhraseQuery phQuery = new PhraseQuery();
                     phQuery.SetSlop(slop);
-                    phQuery.Add(new Term(field, word));
+                    switch (Schemaer.IndexWordSegmentMode)
+                    {
+                        case "single" when queryString.Length >= 2:
+                            // The "single" index holds one term per Chinese character, so the
+                            // phrase is made of the terms the analyzer gives for the word.
+                            TokenStream tokenStream = Schemaer.Analyzer.TokenStream(field, new StringReader(word));
+                            for (Token token = tokenStream.Next(); token != null; token = tokenStream.Next())
+                            {
+                                phQuery.Add(new Term(field, token.TermText()));
+                            }
+                            break;
+                        default:
+                            phQuery.Add(new Term(field, word));
+                            break;
+                    }
                     wordQuery.Add(phQuery, BooleanClause.Occur.SHOULD);
                 }
                 if (wordQuery != logicQuery)
