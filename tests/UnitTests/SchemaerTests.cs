@@ -109,6 +109,7 @@ namespace UnitTests
         public void SaveConfigThenLoadConfigGivesTheSameEntries()
         {
             Schemaer.LoadConfig(Write("a.config", Config));
+            Schemaer.GetEntry("news").HighlightPreTag = "<font color=\"red\">&nbsp;";
             string saved = Path.Combine(folder, "saved.config");
             Schemaer.SaveConfig(saved, false);
             Schemaer.LoadConfig(saved);
@@ -116,14 +117,15 @@ namespace UnitTests
             Assert.Equal(2, Schemaer.EntryCount());
             SchemaEntry entry = Schemaer.GetEntry("news");
             Field title = entry.GetField("Title");
-            Assert.Equal(new object[] { FieldIndexType.Tokenized, FieldStoreType.Yes, FieldValueType.String, true, 40 },
-                new object[] { title.IndexType, title.StoreType, title.ValueType, title.IsHighlight, title.SummaryLength });
+            Assert.Equal(new object[] { FieldIndexType.Tokenized, FieldStoreType.Yes, FieldValueType.String, true, true, 40, 2.5f },
+                new object[] { title.IndexType, title.StoreType, title.ValueType, title.IsHighlight, title.IsInResult, title.SummaryLength, title.Boost });
             Field hits = entry.GetField("Hits");
-            Assert.Equal(new object[] { FieldIndexType.UnTokenized, FieldStoreType.Compress, FieldValueType.Integer, false },
-                new object[] { hits.IndexType, hits.StoreType, hits.ValueType, hits.IsHighlight });
+            Assert.Equal(new object[] { FieldIndexType.UnTokenized, FieldStoreType.Compress, FieldValueType.Integer, false, false },
+                new object[] { hits.IndexType, hits.StoreType, hits.ValueType, hits.IsHighlight, hits.IsInResult });
             Assert.Equal("/data/news1", entry.GetIndexPath("news1"));
             Assert.Equal(new[] { "Title", "Hits" }, entry.SearchFields);
-            Assert.Equal("<em>", entry.HighlightPreTag);
+            Assert.Equal(new object[] { 500, 20, 7, false }, new object[] { entry.MaxFieldLength, entry.MaxBufferedDocs, entry.MergeFactor, entry.SetUseCompoundFile });
+            Assert.Equal("<font color=\"red\">&nbsp;", entry.HighlightPreTag);
             Assert.Equal("</em>", entry.HighlightPostTag);
             Assert.Equal("/data/words.txt", Schemaer.ExtDictPath);
             Assert.Equal("single", Schemaer.IndexWordSegmentMode);

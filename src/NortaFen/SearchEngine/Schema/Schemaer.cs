@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Security;
 using System.Text;
 using System.Xml;
 using System.Xml.Schema;
@@ -221,14 +223,16 @@ namespace NortaFen.SearchEngine.Schema
             XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("DranoVel.SearchEngine.Schema.schema.xsd"));
             XmlSchemaSet schemas = new XmlSchemaSet();
             schemas.Add("", schemaDocument);
+            schemaDocument.Close();
             xmlSettings.Schemas.Add(schemas);
-            XmlReader xmlReader = XmlReader.Create(filename, xmlSettings);
+            XmlReader xmlReader = null;
 
             XmlDocument xmldoc = new XmlDocument();
             try
             {
                 // A validation error, a parse error or a missing file all show up only as false,
                 // because the exception details are discarded.
+                xmlReader = XmlReader.Create(filename, xmlSettings);
                 xmldoc.Load(xmlReader);
                 return true;
             }
@@ -238,6 +242,10 @@ namespace NortaFen.SearchEngine.Schema
             }
             finally
             {
+                if (xmlReader != null)
+                {
+                    xmlReader.Close();
+                }
                 xmldoc = null;
             }
         }
@@ -248,17 +256,19 @@ namespace NortaFen.SearchEngine.Schema
         /// <param name="filename"></param>
         public static void LoadConfig(string filename)
         {
-            // The existing entries are cleared before parsing. A file that fails partway leaves
-            // only the entries that were added before the failure.
-            ClearEntries();
+            // The existing entries are cleared once the file is open. A file that fails partway
+            // gets the previous entries back.
+            Dictionary<string, SchemaEntry> previous = new Dictionary<string, SchemaEntry>(entries);
 
             XmlReaderSettings xmlSettings = new XmlReaderSettings();
             xmlSettings.ValidationType = ValidationType.Schema;
             XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("DranoVel.SearchEngine.Schema.schema.xsd"));
             XmlSchemaSet schemas = new XmlSchemaSet();
             schemas.Add("", schemaDocument);
+            schemaDocument.Close();
             xmlSettings.Schemas.Add(schemas);
             XmlReader xmlReader = XmlReader.Create(filename, xmlSettings);
+            ClearEntries();
             try
             {
                 XPathDocument doc = new XPathDocument(xmlReader);
@@ -309,9 +319,9 @@ namespace NortaFen.SearchEngine.Schema
                         bool inresult = xnfield.GetAttribute(FIELD_IN_RESULT, "") != FALSE;
                         // A missing or non-numeric attribute throws here, unless the XSD requires
                         // it or gives it a default. That error is rethrown as a SchemaException.
-                        // The parse also depends on the current culture.
-                        int summarylength = int.Parse(xnfield.GetAttribute(FIELD_SUMMARY_LENGHT, ""));
-                        float boost = float.Parse(xnfield.GetAttribute(FIELD_BOOST, ""));
+                        // Numbers are read as XML writes them, whatever the current culture.
+                        int summarylength = int.Parse(xnfield.GetAttribute(FIELD_SUMMARY_LENGHT, ""), CultureInfo.InvariantCulture);
+                        float boost = float.Parse(xnfield.GetAttribute(FIELD_BOOST, ""), CultureInfo.InvariantCulture);
                         entry.AddField(new Field(fieldName, valueType, indexType, storeType, highlight, inresult, boost, summarylength));
                     }
 
@@ -398,10 +408,12 @@ namespace NortaFen.SearchEngine.Schema
             {
                 // The more specific catch comes first, so schema errors become
                 // SchemaEntryValidateException instead of the general SchemaException.
+                entries = previous;
                 throw new SchemaEntryValidateException(exv.Message);
             }
             catch (Exception ex)
             {
+                entries = previous;
                 throw new SchemaException(ex.Message);
             }
             finally
@@ -441,25 +453,23 @@ namespace NortaFen.SearchEngine.Schema
                 {                    
                     if (field.IsHighlight)
                     {
-                        // Values are written without XML escaping, except for the highlight tags.
-                        // The inresult and boost attributes are never written, and non-highlighted
-                        // fields have no summarylength. MaxFieldLength, MaxBufferedDocs,
-                        // MergeFactor and SetUseCompoundFile are also left out, so they come back
-                        // as their defaults on reload.
-                        builder.AppendLine(String.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" highlight=\"yes\" summarylength=\"{4}\" />",
-                            field.Name, field.IndexType.ToString().ToLower(), field.StoreType.ToString().ToLower(), field.ValueType.ToString().ToLower(), field.SummaryLength.ToString()));
+                        // Names are written without XML escaping; paths and the highlight tags are
+                        // escaped. Every field attribute and entry property is written, so a reload
+                        // gives the same entry.
+                        builder.AppendLine(String.Format(CultureInfo.InvariantCulture, "  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" highlight=\"yes\" summarylength=\"{4}\" inresult=\"{5}\" boost=\"{6}\" />",
+                            field.Name, field.IndexType.ToString().ToLower(), field.StoreType.ToString().ToLower(), field.ValueType.ToString().ToLower(), field.SummaryLength.ToString(), field.IsInResult ? "yes" : "no", field.Boost));
                     }
                     else
                     {
-                        builder.AppendLine(String.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" />",
-                           field.Name, field.IndexType.ToString().ToLower(), field.StoreType.ToString().ToLower(), field.ValueType.ToString().ToLower()));
+                        builder.AppendLine(String.Format(CultureInfo.InvariantCulture, "  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" summarylength=\"{4}\" inresult=\"{5}\" boost=\"{6}\" />",
+                           field.Name, field.IndexType.ToString().ToLower(), field.StoreType.ToString().ToLower(), field.ValueType.ToString().ToLower(), field.SummaryLength.ToString(), field.IsInResult ? "yes" : "no", field.Boost));
                     }
                 }
                 builder.AppendLine(" </indexfields>");               
                 builder.AppendLine(" <indexpaths>");
                 foreach (KeyValuePair<string, string> item in entry.IndexPaths)
                 {
-                    builder.AppendLine(String.Format("  <path name=\"{0}\" path=\"{1}\" />", item.Key, item.Value));
+                    builder.AppendLine(String.Format("  <path name=\"{0}\" path=\"{1}\" />", SecurityElement.Escape(item.Key), SecurityElement.Escape(item.Value)));
                 }
                 builder.AppendLine(" </indexpaths>");
                 builder.AppendLine(" <searchfields>");
@@ -472,11 +482,14 @@ namespace NortaFen.SearchEngine.Schema
                 }
                 builder.AppendLine(" </searchfields>");
                 builder.AppendLine(" <properties>");
-                // The tags are escaped by hand. Replacing ">" before "<" does not matter, because
-                // neither replacement produces the other character. An ampersand is not escaped.
+                // The tags are escaped, quotes and ampersands included.
                 builder.AppendLine(string.Format("  <highlight pretag=\"{0}\" posttag=\"{1}\" />",
-                                                 entry.HighlightPreTag.Replace(">", "&gt;").Replace("<", "&lt;"),
-                                                 entry.HighlightPostTag.Replace(">", "&gt;").Replace("<", "&lt;")));
+                                                 SecurityElement.Escape(entry.HighlightPreTag),
+                                                 SecurityElement.Escape(entry.HighlightPostTag)));
+                builder.AppendLine(String.Format("  <maxfieldlength>{0}</maxfieldlength>", entry.MaxFieldLength));
+                builder.AppendLine(String.Format("  <maxbuffereddocs>{0}</maxbuffereddocs>", entry.MaxBufferedDocs));
+                builder.AppendLine(String.Format("  <mergefactor>{0}</mergefactor>", entry.MergeFactor));
+                builder.AppendLine(String.Format("  <usecompoundfile>{0}</usecompoundfile>", entry.SetUseCompoundFile ? "yes" : "no"));
 
                 builder.AppendLine(" </properties>");
                 builder.AppendLine("</schemaentry>");
@@ -484,7 +497,7 @@ namespace NortaFen.SearchEngine.Schema
 
             if (!String.IsNullOrEmpty(ExtDictPath))
             {
-                builder.AppendLine(String.Format("<extdictpath path=\"{0}\" />", ExtDictPath));
+                builder.AppendLine(String.Format("<extdictpath path=\"{0}\" />", SecurityElement.Escape(ExtDictPath)));
             }
             // The mode is always written, so a reload sets the analyzer the same way.
             builder.AppendLine(String.Format("<indexwordsegmentmode mode=\"{0}\" />", IndexWordSegmentMode));
