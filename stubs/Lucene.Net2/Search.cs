@@ -304,64 +304,6 @@ namespace Lucene.Net.Search
         }
     }
 
-    /// <summary>
-    /// Keeps the documents that hold a term of the field whose text lies between the bounds
-    /// (ordinal order); a null bound leaves that side open.
-    /// </summary>
-    public class RangeFilter : Filter
-    {
-        private readonly string fieldName;
-        private readonly string lowerTerm;
-        private readonly string upperTerm;
-        private readonly bool includeLower;
-        private readonly bool includeUpper;
-
-        public RangeFilter(string fieldName, string lowerTerm, string upperTerm, bool includeLower, bool includeUpper)
-        {
-            this.fieldName = fieldName;
-            this.lowerTerm = lowerTerm;
-            this.upperTerm = upperTerm;
-            this.includeLower = includeLower;
-            this.includeUpper = includeUpper;
-        }
-
-        public override BitArray Bits(IndexReader reader)
-        {
-            BitArray bits = new BitArray(reader.MaxDoc());
-            TermEnum terms = reader.Terms(new Term(fieldName, lowerTerm ?? ""));
-            TermDocs termDocs = reader.TermDocs();
-            try
-            {
-                for (Term term = terms.Term(); term != null && term.Field() == fieldName; term = terms.Next() ? terms.Term() : null)
-                {
-                    if (lowerTerm != null && !includeLower && term.Text() == lowerTerm)
-                    {
-                        continue;
-                    }
-                    if (upperTerm != null)
-                    {
-                        int compare = String.CompareOrdinal(term.Text(), upperTerm);
-                        if (compare > 0 || (compare == 0 && !includeUpper))
-                        {
-                            break;
-                        }
-                    }
-                    termDocs.Seek(term);
-                    while (termDocs.Next())
-                    {
-                        bits.Set(termDocs.Doc(), true);
-                    }
-                }
-            }
-            finally
-            {
-                termDocs.Close();
-                terms.Close();
-            }
-            return bits;
-        }
-    }
-
     public interface Searchable
     {
         void Close();

@@ -123,9 +123,14 @@ namespace UnitTests
         {
             IndexNews();
 
-            SearchResult result = new Searcher("news").Search("搜索引擎", new SearchParameter.ResultFilter("Hits", 25, 40));
+            Searcher searcher = new Searcher("news");
+            SearchResult result = searcher.Search("搜索引擎", new SearchParameter.ResultFilter("Hits", 25, 40));
+            SearchResult fromNine = searcher.Search("搜索引擎", new SearchParameter.ResultFilter("Hits", 9, 35));
+            SearchResult byDate = searcher.Search("搜索引擎", new SearchParameter.ResultFilter("PubDate", new DateTime(2024, 1, 1), new DateTime(2024, 3, 1)));
 
             Assert.Equal(new[] { "30", "40" }, Column(result, "Hits").OrderBy(h => h));
+            Assert.Equal(new[] { "20", "30" }, Column(fromNine, "Hits").OrderBy(h => h));
+            Assert.Equal(new[] { "20", "30" }, Column(byDate, "Hits").OrderBy(h => h));
         }
 
         [Fact]

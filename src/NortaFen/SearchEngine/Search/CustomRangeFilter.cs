@@ -43,8 +43,9 @@ namespace NortaFen.SearchEngine.Search
             BitArray bits = new BitArray((reader.MaxDoc() % 64 == 0 ? reader.MaxDoc() / 64 : ((reader.MaxDoc() / 64) + 1)) * 64);
 
             // The enumeration starts at the first term of the field that is not below lowerTerm in
-            // index order.
-            TermEnum enumerator = (lowerTerm != null ? reader.Terms(new Term(fieldName, lowerTerm)) : reader.Terms(new Term(fieldName, "")));
+            // index order. Numbers and dates are not kept in their own order there, so for them it
+            // starts at the field's first term.
+            TermEnum enumerator = (lowerTerm != null && valueType == FieldValueType.String ? reader.Terms(new Term(fieldName, lowerTerm)) : reader.Terms(new Term(fieldName, "")));
 
             try
             {
@@ -54,10 +55,11 @@ namespace NortaFen.SearchEngine.Search
                     return bits;
                 }
 
-                // With an exclusive lower bound, terms are tested until one compares greater than
-                // lowerTerm. After that checkLower is cleared and later terms skip the test.
+                // With an exclusive lower bound, string terms are tested until one compares greater
+                // than lowerTerm. After that checkLower is cleared and later terms skip the test.
+                // Numbers and dates test every term, and an equal one passes an inclusive bound.
                 bool checkLower = false;
-                if (!includeLower)
+                if (!includeLower || valueType != FieldValueType.String)
                 { // make adjustments to set to exclusive
                     checkLower = true;
                 }
@@ -75,10 +77,10 @@ namespace NortaFen.SearchEngine.Search
                         {
                             break;
                         }
-                        if ((!checkLower || lowerTerm == null) || (Compare(term.Text(), lowerTerm) > 0))
+                        if ((!checkLower || lowerTerm == null) || (Compare(term.Text(), lowerTerm) > (includeLower ? -1 : 0)))
                         {
                             flag = true;
-                            checkLower = false;
+                            checkLower = valueType != FieldValueType.String;
                             if (upperTerm != null)
                             {
                                 // A negative result means the term is above upperTerm. An equal

@@ -350,9 +350,9 @@ namespace NortaFen.SearchEngine.Search
             Filter filter = null;
             if (this.SearchParameter.Filter != null)
             {
-                // Both bounds go through ToString and are inclusive. RangeFilter compares term
-                // text, so for example "10" sorts before "9".
-                filter = new RangeFilter(this.SearchParameter.Filter.Field, this.SearchParameter.Filter.Lower.ToString(), this.SearchParameter.Filter.Upper.ToString(), true, true);
+                // Both bounds go through ToString and are inclusive. They are compared as values of
+                // the field's type, so for example 9 comes before 10.
+                filter = new CustomRangeFilter(this.SearchParameter.Filter.Field, this.SearchParameter.Filter.Lower.ToString(), this.SearchParameter.Filter.Upper.ToString(), this.SchemaEntry.GetField(this.SearchParameter.Filter.Field).ValueType, true, true);
             }
             return filter;
         }
