@@ -116,6 +116,11 @@ namespace UnitTests
             Assert.Equal(new[] { "tech", "tech", "news" }, Column(byDate, "Category"));
             Assert.Equal(new DateTime(2024, 3, 1), DateTime.Parse(Column(byDate, "PubDate")[0]));
             Assert.Equal(new[] { "20", "30", "40" }, Column(byHits, "Hits"));
+
+            Index("news2", new object[] { "搜索引擎", "没有日期", "misc", 60, DBNull.Value });
+            SearchResult undated = searcher.Search("搜索引擎", new SearchParameter.ResultSort("PubDate", true));
+            Assert.Equal(new[] { "tech", "tech", "news", "misc" }, Column(undated, "Category"));
+            Assert.Equal(DBNull.Value, ((DataTable)undated.DataSource).Rows[3]["PubDate"]);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Lucene.Net.Search;
 using NortaFen.SearchEngine.Utils;
 
@@ -27,8 +28,8 @@ namespace NortaFen.SearchEngine.Search
         /// </summary>
         public int Compare(ScoreDoc i, ScoreDoc j)
         {
-            // CompareTo is called on i's entry, so a document with a null value throws here.
-            return (cachedValues[i.doc].CompareTo(cachedValues[j.doc]));
+            // A document with no value in the field comes before every dated one.
+            return Comparer.Default.Compare(cachedValues[i.doc], cachedValues[j.doc]);
         }
 
         /// <summary>

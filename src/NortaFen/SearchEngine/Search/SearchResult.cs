@@ -53,9 +53,13 @@ namespace NortaFen.SearchEngine.Search
                 doc = result.Doc(i);
                 row = table.NewRow();
                 // Every schema field is read from the stored document. GetField returns null for a
-                // field that was not stored, and StringValue on it then throws.
+                // field that the document does not store, and that column stays empty.
                 foreach (Field field in entry.Fields.Values)
                 {
+                    if (doc.GetField(field.Name) == null)
+                    {
+                        continue;
+                    }
                     if (field.ValueType == FieldValueType.DateTime)
                     {
                         // DateTime values are converted back from their stored string form. The
