@@ -172,8 +172,10 @@ namespace UnitTests
             Index("news1", new object[] { "北京烤鸭 Lucene", "lucene in action", "tech", 1, new DateTime(2024, 1, 1) });
 
             SearchResult result = new Searcher("news").Search("北京");
+            SearchResult twoWords = new Searcher("news").Search("北京 Lucene");
 
             Assert.Equal("<b>北京</b>烤鸭lucene", ((DataTable)result.DataSource).Rows[0]["Title"]);
+            Assert.Equal("<b>北京</b>烤鸭<b>Lucene</b>", ((DataTable)twoWords.DataSource).Rows[0]["Title"]);
         }
 
         [Fact]

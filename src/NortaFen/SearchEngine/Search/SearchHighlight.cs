@@ -34,10 +34,13 @@ namespace NortaFen.SearchEngine.Search
                 switch (Schemaer.IndexWordSegmentMode)
                 {
                     case "single":
-                        // "single" mode marks the whole query string as one unit. The match is on
-                        // the lower-cased query, but the inserted text keeps the query's original
-                        // casing.
-                        text = text.Replace(queryString.ToLower(), temPreTag + queryString + temPostTag);
+                        // "single" mode marks each space-separated part of the query as one unit,
+                        // since the text has no spaces left. The match is on the lower-cased part,
+                        // but the inserted text keeps the query's original casing.
+                        foreach (string part in queryString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            text = text.Replace(part.ToLower(), temPreTag + part + temPostTag);
+                        }
                         break;
                     default:
                         WordSegment.WordSegmentV1 ws = new WordSegment.WordSegmentV1();
@@ -74,7 +77,10 @@ namespace NortaFen.SearchEngine.Search
             switch (Schemaer.IndexWordSegmentMode)
             {
                 case "single":
-                    preText = preText.Replace(queryString.ToLower(), temPreTag + queryString + temPostTag);
+                    foreach (string part in queryString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        preText = preText.Replace(part.ToLower(), temPreTag + part + temPostTag);
+                    }
                     break;
                 default:
                     WordSegment.WordSegmentV1 ws = new WordSegment.WordSegmentV1();
