@@ -160,6 +160,8 @@ namespace UnitTests
                 Assert.Equal("a", File.ReadAllText(Path.Combine(root, "dest", "a.txt")));
                 Assert.Equal("b", File.ReadAllText(Path.Combine(root, "dest", "sub", "b.txt")));
                 Assert.Throws<Exception>(() => IOHelper.CopyDirectory(src, Path.Combine(src, "sub", "copy")));
+                IOHelper.CopyDirectory(src, Path.Combine(root, "src2"));
+                Assert.Equal("b", File.ReadAllText(Path.Combine(root, "src2", "sub", "b.txt")));
             }
             finally
             {

@@ -19,9 +19,9 @@ namespace DranoVel.Core
             DirectoryInfo srcDi = new DirectoryInfo(srcDir);
             DirectoryInfo destDi = new DirectoryInfo(destDir);
 
-            // Stops a copy into its own subfolder, which would otherwise recurse forever; the
-            // prefix test also rejects sibling names such as "C:\a" into "C:\ab".
-            if (destDi.FullName.StartsWith(srcDi.FullName, StringComparison.CurrentCultureIgnoreCase))
+            // Stops a copy into its own subfolder, which would otherwise recurse forever. Both paths
+            // end in a separator, so a sibling such as "C:\ab" is not taken for a child of "C:\a".
+            if ((Path.TrimEndingDirectorySeparator(destDi.FullName) + Path.DirectorySeparatorChar).StartsWith(Path.TrimEndingDirectorySeparator(srcDi.FullName) + Path.DirectorySeparatorChar, StringComparison.CurrentCultureIgnoreCase))
             {
                 throw new Exception("cannot copy parent to child directory.");
             }
