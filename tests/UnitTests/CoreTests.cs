@@ -66,12 +66,17 @@ namespace UnitTests
         }
 
         [Fact]
-        public void BatchBuildOfAnEmptyListLeavesTheSiteAsItWas()
+        public void BatchBuildOfAnEmptyListOrAFailedAddLeavesTheIndexFree()
         {
             SiteInfo site = SaveSite(1, "blog", 1);
 
             Assert.Equal(0, IndexBuilder.BatchBuild(site, new List<ArticleInfo>()));
             Assert.False(SiteFactory.Get(1).IsBuildIndex);
+
+            List<ArticleInfo> longUrl = Articles("北京");
+            longUrl[0].Url = new string('u', 40000);
+            Assert.ThrowsAny<ArgumentException>(() => IndexBuilder.BatchBuild(site, longUrl));
+            Assert.Equal(1, IndexBuilder.BatchBuild(site, Articles("上海")));
         }
 
         [Fact]

@@ -48,19 +48,26 @@ namespace DranoVel.Core
                 docEntryTable.Rows.Add(dr);
             }
             //批量添加多条数据并添加索引
-            if (docEntryTable.Rows.Count > 0)
+            try
             {
-                // All rows are added in one call, and the site is only marked as indexed when at
-                // least one row was written.
-                idxer.Add(docEntryTable);
-                site.LastIndexDate = DateTime.Now;
-                site.IsBuildIndex = true;
+                if (docEntryTable.Rows.Count > 0)
+                {
+                    // All rows are added in one call, and the site is only marked as indexed when
+                    // at least one row was written.
+                    idxer.Add(docEntryTable);
+                    site.LastIndexDate = DateTime.Now;
+                    site.IsBuildIndex = true;
 
-                // Saving the site also saves the new LastIndexDate and IsBuildIndex values.
-                SiteFactory.Update(site);
+                    // Saving the site also saves the new LastIndexDate and IsBuildIndex values.
+                    SiteFactory.Update(site);
+                }
             }
-            // Closed whether or not rows were added, so that the index's write lock is released.
-            idxer.Close();
+            finally
+            {
+                // Closed whether rows were added or not, and when adding them throws, so that the
+                // index's write lock is released.
+                idxer.Close();
+            }
 
             // Returns the number of articles passed in; an empty list gives 0 and leaves the site
             // unchanged.
