@@ -14,6 +14,7 @@ using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Store;
 using NortaFen.SearchEngine.Analysis;
 using NortaFen.SearchEngine.Index;
+using NortaFen.SearchEngine.Utils;
 
 namespace NortaFen.SearchEngine.Schema
 {
@@ -220,7 +221,7 @@ namespace NortaFen.SearchEngine.Schema
             xmlSettings.ValidationType = ValidationType.Schema;
             // The XSD is read from an embedded resource by its full manifest name. If that name
             // does not match, the stream is null and reading it fails.
-            XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("DranoVel.SearchEngine.Schema.schema.xsd"));
+            XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(Constants.XSDSCHEMAPATH));
             XmlSchemaSet schemas = new XmlSchemaSet();
             schemas.Add("", schemaDocument);
             schemaDocument.Close();
@@ -262,7 +263,7 @@ namespace NortaFen.SearchEngine.Schema
 
             XmlReaderSettings xmlSettings = new XmlReaderSettings();
             xmlSettings.ValidationType = ValidationType.Schema;
-            XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("DranoVel.SearchEngine.Schema.schema.xsd"));
+            XmlTextReader schemaDocument = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(Constants.XSDSCHEMAPATH));
             XmlSchemaSet schemas = new XmlSchemaSet();
             schemas.Add("", schemaDocument);
             schemaDocument.Close();
