@@ -19,7 +19,7 @@ namespace DranoVel.Core
         public static SettingInfo Get()
         {
             if (File.Exists(settingPath))
-                return (SettingInfo)SerializeHelper.LoadFromFile(new SettingInfo().GetType(), settingPath);
+                return (SettingInfo)SerializeHelper.LoadFromFile(typeof(SettingInfo), settingPath);
             return new SettingInfo();
         }
 

@@ -57,7 +57,7 @@ namespace NortaFen.SearchEngine.Schema
         /// Fields are keyed by field name, and the dictionary's default comparer makes the lookup
         /// case-sensitive.
         /// </summary>
-        private Dictionary<String, global::NortaFen.SearchEngine.Index.Field> fields = new Dictionary<string, global::NortaFen.SearchEngine.Index.Field>();
+        private Dictionary<String, Field> fields = new Dictionary<string, Field>();
 
         /// <summary>
         /// 索引字段集

@@ -133,7 +133,7 @@ namespace NortaFen.SearchEngine.Search
                     // other is decoded as a DateTools string.
                     if (DateTime.TryParse(str1, out date1))
                     {
-                        return DateTime.Parse(str1).CompareTo(DateUtils.StringToDate(str2));
+                        return date1.CompareTo(DateUtils.StringToDate(str2));
                     }
                     return DateUtils.StringToDate(str1).CompareTo(DateTime.Parse(str2));
                 // Float and Integer parse both sides, so term text that is not a number throws

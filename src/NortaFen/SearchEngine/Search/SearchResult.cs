@@ -41,10 +41,10 @@ namespace NortaFen.SearchEngine.Search
             DataTable table = CreateTable(entry);
             // PageIndex is 1-based. Page 3 with size 10 starts at offset 20. A PageIndex of 0 or
             // below clamps to offset 0, so it returns the first page.
-            int startoffset = System.Math.Max((parameter.PageIndex - 1) * parameter.PageSize, 0);
+            int startoffset = Math.Max((parameter.PageIndex - 1) * parameter.PageSize, 0);
             // The end is capped at the total count. With 23 matches, page 3 reads offsets 20 to
             // 22. A PageIndex past the last page leaves start >= end, so the table has no rows.
-            int endoffset = System.Math.Min(startoffset + parameter.PageSize, rCount);
+            int endoffset = Math.Min(startoffset + parameter.PageSize, rCount);
 
             DataRow row = null;
             Document doc = null;

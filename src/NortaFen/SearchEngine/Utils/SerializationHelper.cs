@@ -37,9 +37,9 @@ namespace NortaFen.SearchEngine.Utils
                 // The file is opened read-only. A missing file throws, and that exception is
                 // rethrown to the caller.
                 lFileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                XmlSerializer xmlSearializer = new XmlSerializer(type);
+                XmlSerializer xmlSerializer = new XmlSerializer(type);
                 // The result is untyped, so the caller casts it to the type it passed in.
-                return xmlSearializer.Deserialize(lFileStream) as object;
+                return xmlSerializer.Deserialize(lFileStream);
             }
             catch (Exception ex)
             {
@@ -69,8 +69,8 @@ namespace NortaFen.SearchEngine.Utils
                 lFileStream = new FileStream(filename, FileMode.Create);
                 // The runtime type is used, so Load must be given that same type to read the file
                 // back.
-                XmlSerializer xmlSearializer = new XmlSerializer(obj.GetType());
-                xmlSearializer.Serialize(lFileStream, obj);
+                XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
+                xmlSerializer.Serialize(lFileStream, obj);
             }
             catch (Exception ex)
             {
