@@ -306,7 +306,7 @@ namespace NortaFen.SearchEngine.Schema
                         const string FIELD_VALUE_TYPE = "valuetype";
                         const string FIELD_HIGHLIGHT = "highlight";
                         const string FIELD_IN_RESULT = "inresult";
-                        const string FIELD_SUMMARY_LENGHT = "summarylength";
+                        const string FIELD_SUMMARY_LENGTH = "summarylength";
                         const string FIELD_BOOST = "boost";
                         const string FALSE = "no";
 
@@ -321,7 +321,7 @@ namespace NortaFen.SearchEngine.Schema
                         // A missing or non-numeric attribute throws here, unless the XSD requires
                         // it or gives it a default. That error is rethrown as a SchemaException.
                         // Numbers are read as XML writes them, whatever the current culture.
-                        int summarylength = int.Parse(xnfield.GetAttribute(FIELD_SUMMARY_LENGHT, ""), CultureInfo.InvariantCulture);
+                        int summarylength = int.Parse(xnfield.GetAttribute(FIELD_SUMMARY_LENGTH, ""), CultureInfo.InvariantCulture);
                         float boost = float.Parse(xnfield.GetAttribute(FIELD_BOOST, ""), CultureInfo.InvariantCulture);
                         entry.AddField(new Field(fieldName, valueType, indexType, storeType, highlight, inresult, boost, summarylength));
                     }
@@ -389,20 +389,20 @@ namespace NortaFen.SearchEngine.Schema
                 }
 
                 //扩展字典文件路径
-                XPathNodeIterator nodeiterTemp1 = xpath.Select(xpath.Compile("//extdictpath"));
+                XPathNodeIterator extDictNodes = xpath.Select(xpath.Compile("//extdictpath"));
 
                 // If the element appears more than once, the last one wins.
-                while (nodeiterTemp1.MoveNext())
+                while (extDictNodes.MoveNext())
                 {
-                    Schemaer.ExtDictPath = nodeiterTemp1.Current.GetAttribute("path", "");
+                    Schemaer.ExtDictPath = extDictNodes.Current.GetAttribute("path", "");
                 }
 
                 //建立索引时词的分词模式，是short或single
-                XPathNodeIterator nodeiterTemp2 = xpath.Select(xpath.Compile("//indexwordsegmentmode"));
+                XPathNodeIterator segmentModeNodes = xpath.Select(xpath.Compile("//indexwordsegmentmode"));
 
-                while (nodeiterTemp2.MoveNext())
+                while (segmentModeNodes.MoveNext())
                 {
-                    Schemaer.IndexWordSegmentMode = nodeiterTemp2.Current.GetAttribute("mode", "");
+                    Schemaer.IndexWordSegmentMode = segmentModeNodes.Current.GetAttribute("mode", "");
                 }
             }
             catch (XmlSchemaValidationException exv)

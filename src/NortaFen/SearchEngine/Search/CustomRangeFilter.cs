@@ -67,7 +67,7 @@ namespace NortaFen.SearchEngine.Search
                 TermDocs termDocs = reader.TermDocs();
                 try
                 {
-                    bool flag=false; 
+                    bool inRange=false; 
                     do
                     {
                         Term term = enumerator.Term();
@@ -79,7 +79,7 @@ namespace NortaFen.SearchEngine.Search
                         }
                         if ((!checkLower || lowerTerm == null) || (Compare(term.Text(), lowerTerm) > (includeLower ? -1 : 0)))
                         {
-                            flag = true;
+                            inRange = true;
                             checkLower = valueType != FieldValueType.String;
                             if (upperTerm != null)
                             {
@@ -91,10 +91,10 @@ namespace NortaFen.SearchEngine.Search
                                  * this is equal to the upper term, break out */
                                 if ((compare < 0) || (!includeUpper && (compare == 0)))
                                 {
-                                    flag = false;
+                                    inRange = false;
                                 }
                             }
-                            if (flag)
+                            if (inRange)
                             {
                                 // Every document that holds an accepted term gets its bit set.
                                 termDocs.Seek(enumerator.Term());

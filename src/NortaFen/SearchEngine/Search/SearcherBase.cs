@@ -158,17 +158,17 @@ namespace NortaFen.SearchEngine.Search
                 Query query = GetQuery();
                 Sort sort = GetSort();
                 Filter filter = GetFilter();
-                SearchEventArgs args1 = new SearchEventArgs(searcher, query, filter, sort, parameter);
+                SearchEventArgs beforeArgs = new SearchEventArgs(searcher, query, filter, sort, parameter);
                 // BeforeSearch handlers run after the query, sort and filter are built, and their
                 // time is included in the elapsed time.
-                OnBeforeSearch(args1);
+                OnBeforeSearch(beforeArgs);
                 Hits hits = GetHits(searcher, query, filter, sort);
                 // Elapsed time covers opening the indexes, building the query, BeforeSearch and
                 // the search. It does not cover building the result or AfterSearch.
                 watcher.Stop();
                 SearchResult result = new SearchResult(hits, query, this.SchemaEntry, parameter, watcher.Elapsed);
-                SearchEventArgs args2 = new SearchEventArgs(searcher, query, filter, sort, parameter, hits, result);
-                OnAfterSearch(args2);
+                SearchEventArgs afterArgs = new SearchEventArgs(searcher, query, filter, sort, parameter, hits, result);
+                OnAfterSearch(afterArgs);
                 return result;
             }
             catch (Exception ex)

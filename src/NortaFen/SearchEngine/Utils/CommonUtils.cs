@@ -1,5 +1,3 @@
-using NortaFen.SearchEngine.Utils;
-
 namespace NortaFen.SearchEngine.Utils
 {
     public class CommonUtils
